@@ -1,0 +1,55 @@
+using Arduino;
+using GalaSoft.MvvmLight.Messaging;
+using GalaSoft.MvvmLight.Threading;
+using System;
+namespace ChimPhySI.ViewModel
+{
+    public partial class PageConnexionViewModel : PageBaseViewModel
+    {
+        /// <summary>
+        /// Board output arrives as InputItem messages and is handled by parseInputItem on whichever
+        /// thread sends them.
+        /// </summary>
+        protected override void initMessages()
+        {
+            base.initMessages();
+            Messenger.Default.Register<GenericMessage<InputItem>>(this, traiteInputMessage);
+
+        }
+        protected void traiteInputMessage(GenericMessage<InputItem> message)
+        {
+            parseInputItem(message.Content);
+        }
+        /// <summary>
+        /// Forwards a device screen's command to the board and remembers that screen as the
+        /// destination of the board's replies.
+        /// </summary>
+        protected override async void traiteMessage(Device.Message message)
+        {
+            if (message.Action == Device.ACTION.GO)
+            {
+                try
+                {
+                    this.cibleFeedBack=message.Source;
+                    // A send failure is swallowed, so the requesting screen simply gets no reply.
+                    Carte.Send(message.Msg);
+                }
+                catch(Exception)
+                {
+
+                }
+            }
+            return;
+        }
+        protected override void traiteCommandeFromDevice(Device.MessageCommandeFromDevice msg)
+        {
+            base.traiteCommandeFromDevice(msg); 
+            // Replies to a command coming from a device are sent to the configuration screen.
+            this.cibleFeedBack = Device.CIBLE.CONFIG;
+            Carte.Send(msg.Commande);
+            return;
+
+        }
+
+    }
+}
