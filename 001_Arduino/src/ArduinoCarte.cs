@@ -115,8 +115,7 @@ namespace Arduino
         }
 
         /// <summary>
-        /// Closes the port without setting Connected to false, so Connected still reads true after
-        /// a successful call here.
+        /// Closes the port; Connected reads false once the close succeeds.
         /// </summary>
         public Tuple<bool, string> DeConnecte()
         {
@@ -126,6 +125,7 @@ namespace Arduino
                 try
                 {
                     connection.CloseArduinoConnection();
+                    Connected = false;
                 }
                 catch (Exception ex)
                 {

@@ -4,7 +4,7 @@ namespace Device {
     /// <summary>
     /// Senders and receivers in Messenger payloads; receivers filter on Destination.
     /// </summary>
-    public enum CIBLE { PageConnexion, PageCommunication, PageSauvegarde, PageReglages, PageAcquisition, Device, Sketch }
+    public enum CIBLE { PageConnexion, PageCommunication, PageSauvegarde, PageReglages, PageAcquisition, Device, Sketch, PageModule }
     public enum ACTION { Envoyer, Ajouter, Supprimer, OpenLog, ResetLog, WriteLog, SaveLog, ConnectionBT, ConnectionBT_OK, ConnectionBT_ECHEC, JobDone, JobError, DeviceDrawY, DeviceDrawYY, DeviceNotDrawY, DeviceNotDrawYY }
     /// <summary>
     /// Text message between application parts; ID carries the DeviceID, and Envoyer to

@@ -79,8 +79,9 @@ namespace ChimPhySI.Model
                 switch (tache)
                 {
                     case TACHE.GO: // On démmare l'Acquisition
-                        // A new completion source for each GO. The await below ends only when
-                        // STOP, or an override, completes it.
+                    case TACHE.CONTINUE: // On reprend l'Acquisition
+                        // A new completion source for each GO or CONTINUE. The await below ends
+                        // only when STOP, or an override, completes it.
                         tcsJob = new System.Threading.Tasks.TaskCompletionSource<bool>();
                         job(tache);
                         await tcsJob.Task; // On ne quitte la tâche que quand elle a terminé
@@ -122,8 +123,8 @@ namespace ChimPhySI.Model
         /// </summary>
         protected void sendMessage(string message)
         {
-            // Every sketch command goes from IHM to the CONNEXION target with ACTION.NONE.
-            Messenger.Default.Send(new GenericMessage<Message>(new Message("", ACTION.NONE, CIBLE.IHM, CIBLE.CONNEXION, message)));
+            // Every sketch command goes from the acquisition page to PageConnexion with ACTION.Envoyer.
+            Messenger.Default.Send(new GenericMessage<Message>(new Message("", ACTION.Envoyer, CIBLE.PageAcquisition, CIBLE.PageConnexion, message)));
         }
         /// <summary>
         /// Réception de données de l'arduino.

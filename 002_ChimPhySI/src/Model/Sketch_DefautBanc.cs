@@ -1,4 +1,3 @@
-using ChimPhySI.ViewModel.Host;
 using GalaSoft.MvvmLight.Command;
 using Microsoft.Win32;
 using System;

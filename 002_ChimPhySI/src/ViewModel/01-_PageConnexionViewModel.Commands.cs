@@ -57,14 +57,14 @@ namespace ChimPhySI.ViewModel
                     this.bootMessage(false, "Carte déconnectée");
                     foreach (Device.Device d in Capteurs)
                     {
-                        // ACTION.KO tells the configuration screen to drop this device before the
+                        // ACTION.Supprimer tells the acquisition page to drop this device before the
                         // list that holds it is emptied.
-                        Messenger.Default.Send(new GenericMessage<MessageDevice>(new MessageDevice(CIBLE.CONNEXION, CIBLE.CONFIG, ACTION.KO, d)));
+                        Messenger.Default.Send(new GenericMessage<MessageDevice>(new MessageDevice(CIBLE.PageConnexion, CIBLE.PageAcquisition, ACTION.Supprimer, d)));
                     }
                     this.Capteurs.Clear();
                     foreach (Device.Device d in Pompes)
                     {
-                        Messenger.Default.Send(new GenericMessage<MessageDevice>(new MessageDevice(CIBLE.CONNEXION, CIBLE.CONFIG, ACTION.KO, d)));
+                        Messenger.Default.Send(new GenericMessage<MessageDevice>(new MessageDevice(CIBLE.PageConnexion, CIBLE.PageAcquisition, ACTION.Supprimer, d)));
                     }
                     this.ListeUSBPorts.Clear();
                     this.SelectedUSBPort = "";
@@ -96,7 +96,7 @@ namespace ChimPhySI.ViewModel
                     bootMessage(false, "Problème connection carte");
                 }
             }
-            this.Connected = !Connected;
+            this.Connected = Carte.Connected;
         }
         /// <summary>
         /// Unlike executeConnecter, this withdraws devices whatever the disconnection returns, and
@@ -106,16 +106,16 @@ namespace ChimPhySI.ViewModel
         {
             // Routing replies back to this screen means a later board output is parsed here
             // instead of being forwarded to another screen.
-            cibleFeedBack = CIBLE.CONNEXION;
+            cibleFeedBack = CIBLE.PageConnexion;
             Carte.DeConnecte();
             foreach (Device.Device d in Capteurs)
             {
-                Messenger.Default.Send(new GenericMessage<MessageDevice>(new MessageDevice(CIBLE.CONNEXION, CIBLE.CONFIG, ACTION.KO, d)));
+                Messenger.Default.Send(new GenericMessage<MessageDevice>(new MessageDevice(CIBLE.PageConnexion, CIBLE.PageAcquisition, ACTION.Supprimer, d)));
             }
             this.Capteurs.Clear();
             foreach (Device.Device d in Pompes)
             {
-                Messenger.Default.Send(new GenericMessage<MessageDevice>(new MessageDevice(CIBLE.CONNEXION, CIBLE.CONFIG, ACTION.KO, d)));
+                Messenger.Default.Send(new GenericMessage<MessageDevice>(new MessageDevice(CIBLE.PageConnexion, CIBLE.PageAcquisition, ACTION.Supprimer, d)));
             }
             if (AutoBoot)
                 executeCheckUSBPorts();
@@ -191,9 +191,9 @@ namespace ChimPhySI.ViewModel
                 bootMessage(true, "Récupération des informations sur le carte : OK");
                 foreach (Device.Device d in Capteurs)
                 {
-                    // Sensors are announced to the configuration screen only after the whole
+                    // Sensors are announced to the acquisition page only after the whole
                     // description has been parsed.
-                    Messenger.Default.Send(new GenericMessage<MessageDevice>(new MessageDevice(CIBLE.CONNEXION, CIBLE.CONFIG, ACTION.OK, d)));
+                    Messenger.Default.Send(new GenericMessage<MessageDevice>(new MessageDevice(CIBLE.PageConnexion, CIBLE.PageAcquisition, ACTION.Ajouter, d)));
                 }
                 this.BtnInfoCarteColor = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Green);
             }
@@ -210,7 +210,7 @@ namespace ChimPhySI.ViewModel
         {
             foreach (Device.Device d in Capteurs)
             {
-                Messenger.Default.Send(new GenericMessage<MessageDevice>(new MessageDevice(CIBLE.CONNEXION, CIBLE.CONFIG, ACTION.KO, d)));
+                Messenger.Default.Send(new GenericMessage<MessageDevice>(new MessageDevice(CIBLE.PageConnexion, CIBLE.PageAcquisition, ACTION.Supprimer, d)));
             }
             this.Capteurs.Clear();
         }

@@ -7,8 +7,8 @@ namespace ChimPhySI.ViewModel
     public partial class PageConnexionViewModel : PageBaseViewModel
     {
         /// <summary>
-        /// Board output arrives as InputItem messages and is handled by parseInputItem on whichever
-        /// thread sends them.
+        /// Board output arrives as InputItem messages on the serial port's thread and is handled by
+        /// parseInputItem on the UI thread.
         /// </summary>
         protected override void initMessages()
         {
@@ -18,7 +18,7 @@ namespace ChimPhySI.ViewModel
         }
         protected void traiteInputMessage(GenericMessage<InputItem> message)
         {
-            parseInputItem(message.Content);
+            DispatcherHelper.CheckBeginInvokeOnUI(() => parseInputItem(message.Content));
         }
         /// <summary>
         /// Forwards a device screen's command to the board and remembers that screen as the
@@ -26,7 +26,7 @@ namespace ChimPhySI.ViewModel
         /// </summary>
         protected override async void traiteMessage(Device.Message message)
         {
-            if (message.Action == Device.ACTION.GO)
+            if (message.Action == Device.ACTION.Envoyer)
             {
                 try
                 {
@@ -44,8 +44,8 @@ namespace ChimPhySI.ViewModel
         protected override void traiteCommandeFromDevice(Device.MessageCommandeFromDevice msg)
         {
             base.traiteCommandeFromDevice(msg); 
-            // Replies to a command coming from a device are sent to the configuration screen.
-            this.cibleFeedBack = Device.CIBLE.CONFIG;
+            // Replies to a command coming from a device are sent to the acquisition page.
+            this.cibleFeedBack = Device.CIBLE.PageAcquisition;
             Carte.Send(msg.Commande);
             return;
 

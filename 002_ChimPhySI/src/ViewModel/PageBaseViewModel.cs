@@ -112,9 +112,9 @@ namespace ChimPhySI.ViewModel
 
         protected void sendMessage(string id, string message)
         {
-            // Every outgoing message is addressed to the ARDUINO target with this page as the
+            // Every outgoing message is addressed to the PageConnexion target with this page as the
             // source.
-            Messenger.Default.Send(new GenericMessage<Message>(new Message(id, ACTION.SEND_MSG_TO_USB, localCible, CIBLE.ARDUINO, message)));
+            Messenger.Default.Send(new GenericMessage<Message>(new Message(id, ACTION.Envoyer, localCible, CIBLE.PageConnexion, message)));
         }
 
         private void traiteMessage(GenericMessage<Message> param)

@@ -26,7 +26,7 @@ namespace ChimPhySI.ViewModel
 
         private string _reponseMessage = "";
 
-        public PageCommunicationViewModel() : base(CIBLE.USB)
+        public PageCommunicationViewModel() : base(CIBLE.PageCommunication)
         {
         }
 

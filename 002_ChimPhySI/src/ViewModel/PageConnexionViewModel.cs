@@ -15,10 +15,10 @@ namespace ChimPhySI.ViewModel
         /****************************************PageConnexionViewModel***************************************************************/
         #region constructors and overriders
         public PageConnexionViewModel()
-        : base(Device.CIBLE.CONNEXION)
+        : base(Device.CIBLE.PageConnexion)
         {
             // Until a command changes it, board output is parsed by this screen.
-            this.cibleFeedBack=Device.CIBLE.CONNEXION;
+            this.cibleFeedBack=Device.CIBLE.PageConnexion;
             this.BaudRate = ChimPhySI.Properties.Settings.Default.BaudRate.ToString();
 
             this._autoBoot = false;
@@ -392,8 +392,8 @@ namespace ChimPhySI.ViewModel
         #endregion
         #region member variable 
         /// <summary>
-        /// Decides where board output goes: parsed here for CONNEXION, forwarded for CAMERA, CARTE
-        /// and CONFIG, dropped for VALVE.
+        /// Decides where board output goes: parsed here for PageConnexion, forwarded for
+        /// PageCommunication, PageReglages and PageAcquisition.
         /// </summary>
         private Device.CIBLE cibleFeedBack;
         private TaskCompletionSource<bool> tcs_INFO;
@@ -406,14 +406,12 @@ namespace ChimPhySI.ViewModel
         {
             switch (this.cibleFeedBack)
             {
-                case Device.CIBLE.VALVE:
+                case Device.CIBLE.PageCommunication:
+                case Device.CIBLE.PageReglages:
+                case Device.CIBLE.PageAcquisition:
+                    Messenger.Default.Send(new GalaSoft.MvvmLight.Messaging.GenericMessage<Device.MessageData>(new Device.MessageData(Device.CIBLE.PageConnexion, this.cibleFeedBack, item)));
                     break;
-                case Device.CIBLE.CAMERA:
-                case Device.CIBLE.CARTE:
-                case Device.CIBLE.CONFIG:
-                    Messenger.Default.Send(new GalaSoft.MvvmLight.Messaging.GenericMessage<Device.MessageData>(new Device.MessageData(Device.CIBLE.CONNEXION, this.cibleFeedBack, item)));
-                    break;
-                case Device.CIBLE.CONNEXION:
+                case Device.CIBLE.PageConnexion:
                     // Lines look like "x:CARTE:BEGIN"; field 1 is the kind and field 2 the value.
                     // Lines with fewer than three fields are ignored.
                     string[] msgItem = item.Msg.Split(':');
@@ -496,10 +494,11 @@ namespace ChimPhySI.ViewModel
                         }
                     }
                     break;
-                case Device.CIBLE.VALVE_POPUP:
-                    // A popup reply is sent once to CONFIG, and later replies also go to CONFIG.
-                    this.cibleFeedBack = Device.CIBLE.CONFIG;
-                    Messenger.Default.Send(new GalaSoft.MvvmLight.Messaging.GenericMessage<Device.MessageData>(new Device.MessageData(Device.CIBLE.CONNEXION, this.cibleFeedBack, item)));
+                case Device.CIBLE.Device:
+                    // A reply to a sensor's own command goes to the acquisition page, and so do
+                    // the lines after it.
+                    this.cibleFeedBack = Device.CIBLE.PageAcquisition;
+                    Messenger.Default.Send(new GalaSoft.MvvmLight.Messaging.GenericMessage<Device.MessageData>(new Device.MessageData(Device.CIBLE.PageConnexion, this.cibleFeedBack, item)));
                     break;
                 default:
                     break;
@@ -519,14 +518,13 @@ namespace ChimPhySI.ViewModel
         /// </summary>
         protected async Task<bool> check(string command, TaskCompletionSource<bool> t, int milliSecondesTimeOut)
         {
-            this.cibleFeedBack = Device.CIBLE.CONNEXION;
+            this.cibleFeedBack = Device.CIBLE.PageConnexion;
             bool returnValue = true;
-            // The timeout token is only checked once, before sending; the wait on t.Task itself
-            // does not observe it.
+            // When the timeout runs out, the wait on t.Task ends with false.
             this.cts = new CancellationTokenSource(milliSecondesTimeOut);
             try
             {
-                this.cts.Token.ThrowIfCancellationRequested();
+                this.cts.Token.Register(() => t?.TrySetResult(false));
                 this.Carte.Send(command);
                 await t.Task;
                 returnValue = t.Task.Result;

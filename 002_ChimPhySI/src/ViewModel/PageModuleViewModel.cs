@@ -9,7 +9,7 @@ namespace ChimPhySI.ViewModel
         private bool _moduleActif = false;
         public string ModuleActifPropertyName = "ModuleActif";
 
-        public PageModuleViewModel() : base(CIBLE.MODULE)
+        public PageModuleViewModel() : base(CIBLE.PageModule)
         {
 
         }

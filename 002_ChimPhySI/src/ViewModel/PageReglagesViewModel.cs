@@ -45,7 +45,7 @@ namespace ChimPhySI.ViewModel
         #endregion
 
         #region constructeurs
-        public PageReglagesViewModel() : base(CIBLE.REGLAGES)
+        public PageReglagesViewModel() : base(CIBLE.PageReglages)
         { }
         protected override void initCommands()
         {

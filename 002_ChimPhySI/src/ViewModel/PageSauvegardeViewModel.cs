@@ -49,7 +49,7 @@ namespace ChimPhySI.ViewModel
         /// <summary>
         /// Initialise une nouvelle instance de la classe PageSauvegardeViewModel
         /// </summary>
-        public PageSauvegardeViewModel() : base(CIBLE.SAUVEGARDE)
+        public PageSauvegardeViewModel() : base(CIBLE.PageSauvegarde)
         {
             // Falls back to a path under the user's Personal folder when no log path is stored.
             LogFilePath = Properties.Settings.Default.LogFilePath;
@@ -83,7 +83,7 @@ namespace ChimPhySI.ViewModel
             {
                 // New acquisition: the log file is deleted and recreated. The header line is
                 // written only when it is non-empty.
-                case ACTION.FILE_NEW:
+                case ACTION.OpenLog:
                     if (File.Exists(LogFilePath))
                     {
                         File.Delete(LogFilePath);
@@ -96,7 +96,7 @@ namespace ChimPhySI.ViewModel
                         }
                     }
                     break;
-                case ACTION.FILE_OPEN:
+                case ACTION.WriteLog:
                     // Each line opens, appends and closes the file, so everything received is on
                     // disk even if the program stops.
                     using (StreamWriter sw = new StreamWriter(LogFilePath, true))
@@ -111,11 +111,11 @@ namespace ChimPhySI.ViewModel
                         }
                     }
                     break;
-                case ACTION.FILE_CLOSE:
+                case ACTION.SaveLog:
                     // End of acquisition: the user is offered a copy of the log.
                     executeSauvegarderLogFile();
                     break;
-                case ACTION.RESET:
+                case ACTION.ResetLog:
                     break;
             }
         }
@@ -155,7 +155,7 @@ namespace ChimPhySI.ViewModel
             bool? DialogOK = dlg.ShowDialog();
             if (DialogOK == true)
             {
-                LogFilePath = Path.Combine(dlg.FileName, Properties.Settings.Default.LogFilePath);
+                LogFilePath = dlg.FileName;
                 Properties.Settings.Default.LogFilePath = LogFilePath;
                 Properties.Settings.Default.Save();
             }

@@ -25,6 +25,7 @@ namespace ChimPhySI.ViewModel
             SimpleIoc.Default.Register<PageSauvegardeViewModel>();
             SimpleIoc.Default.Register<PageReglagesViewModel>();
             SimpleIoc.Default.Register<PageAcquisitionViewModel>();
+            SimpleIoc.Default.Register<PageModuleViewModel>();
         }
 
         /// <summary>
@@ -39,6 +40,7 @@ namespace ChimPhySI.ViewModel
         public PageReglagesViewModel PageReglagesViewModel => ServiceLocator.Current.GetInstance<PageReglagesViewModel>();
 
         public PageAcquisitionViewModel PageAcquisitionViewModel => ServiceLocator.Current.GetInstance<PageAcquisitionViewModel>();
+        public PageModuleViewModel PageModuleViewModel => ServiceLocator.Current.GetInstance<PageModuleViewModel>();
 
 
         /// <summary>

@@ -1,0 +1,13 @@
+namespace ChimPhySI.View
+{
+    /// <summary>
+    /// Interaction logic for PageConnexion.xaml
+    /// </summary>
+    public partial class PageConnexion : PageView
+    {
+        public PageConnexion()
+        {
+            InitializeComponent();
+        }
+    }
+}
