@@ -12,7 +12,8 @@ using Arduino;
 namespace ChimPhySI.ViewModel
 {
     /// <summary>
-    /// Console page for the USB target: it sends typed text and keeps a running log of the replies.
+    /// Console page for the PageCommunication target: it sends typed text and keeps a running log
+    /// of the replies.
     /// </summary>
     public class PageCommunicationViewModel : PageBaseViewModel
     {
