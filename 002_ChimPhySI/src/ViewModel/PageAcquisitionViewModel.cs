@@ -95,16 +95,16 @@ namespace ChimPhySI.ViewModel
         #region Traitement des messages reçus
         protected override void traiteMessageDevice(MessageDevice msg)
         {
-            Courbe courbe = courbes.FirstOrDefault(c => c.ID == msg.Device.DeviceID);
             if (msg.Action == ACTION.Ajouter)
             {
-                courbe = new Courbe { ID = msg.Device.DeviceID, Legende = msg.Device.Name + " (" + msg.Device.DeviceID + ")" };
-                courbes.Add(courbe);
+                Courbe nouvelle = new Courbe { ID = msg.Device.DeviceID, Legende = msg.Device.Name + " (" + msg.Device.DeviceID + ")" };
+                courbes.Add(nouvelle);
                 Capteurs.Add(msg.Device);
                 if (msg.Device.DrawCurveY)
-                    CourbesY.Add(courbe);
+                    CourbesY.Add(nouvelle);
                 return;
             }
+            Courbe courbe = courbeDe(msg.Device);
             // Un message sur un capteur absent de la page est ignoré
             if (courbe == null)
                 return;
@@ -151,10 +151,15 @@ namespace ChimPhySI.ViewModel
                 {
                     ReponseInfo reponse = d.TraiteData(vars[i + 1]);
                     if (reponse.ReponseType == ReponseType.DATA)
-                        courbes.FirstOrDefault(c => c.ID == d.DeviceID)?.Add(SketchEnCours.XValue, reponse.Valeur);
+                        courbeDe(d)?.Add(SketchEnCours.XValue, reponse.Valeur);
                 }
             }
             sendToSauvegarde(ACTION.WriteLog, string.Join(":", vars, 1, vars.Length - 1));
+        }
+
+        private Courbe courbeDe(Device.Device device)
+        {
+            return courbes.FirstOrDefault(c => c.ID == device.DeviceID);
         }
 
         private void sendToSauvegarde(ACTION action, string msg)
