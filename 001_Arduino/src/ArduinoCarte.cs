@@ -106,7 +106,7 @@ namespace Arduino
             {
                 // On failure Item2 carries the open error, which becomes msg and makes Item1
                 // false.
-                var ret = connection.OpenArduinoConnection(port, baudRate);
+                var ret = connection.OpenArduinoConnection(port, baudRate, ID);
 
                 if (ret.Item1) Connected = true;
                 else msg = ret.Item2;

@@ -16,8 +16,9 @@ namespace Arduino
         }
 
         SerialPort arduinoBoard = new SerialPort();
-        public Tuple<bool, string> OpenArduinoConnection(string port, int baudRate)
+        public Tuple<bool, string> OpenArduinoConnection(string port, int baudRate, string idCarte)
         {
+            this.idCarte = idCarte;
             try
             {
                 if (!arduinoBoard.IsOpen)
@@ -51,8 +52,7 @@ namespace Arduino
         }
 
         /// <summary>
-        /// Never assigned in this class, so every InputItem sent from here carries whatever value
-        /// this field holds by default.
+        /// The ID of the board that opened the port; every InputItem sent from here carries it.
         /// </summary>
         string idCarte;
         /// <summary>
