@@ -2,6 +2,7 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using System;
+using System.Globalization;
 using System.Windows.Input;
 using System.Windows.Media;
 
@@ -154,10 +155,10 @@ namespace Device {
         }
         public virtual ReponseInfo TraiteData(string data) {
             ReponseInfo reponse = new ReponseInfo { DeviceType = this.DeviceType, DeviceID = this.DeviceID };
-            // Dots become commas for a comma-decimal culture; ValeurStr keeps the comma form.
+            // Dots become commas, read as a French decimal; ValeurStr keeps the comma form.
             data = data.Replace('.',',');
             double res = 0;
-            if (Double.TryParse(data, out res)) {
+            if (Double.TryParse(data, NumberStyles.Float, CultureInfo.GetCultureInfo("fr-FR"), out res)) {
                 reponse.Valeur = res;
                 reponse.ValeurStr = data;
                 reponse.ReponseType = ReponseType.DATA;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Device {
     /// <summary>
@@ -46,11 +47,10 @@ namespace Device {
         /// </summary>
         public override ReponseInfo TraiteData(string data) {
             ReponseInfo reponse = new ReponseInfo { DeviceType = DeviceType, DeviceID = DeviceID };
-            // Dots become commas before parsing, so this parse relies on a culture using the comma
-            // as decimal separator.
+            // Dots become commas before parsing, read as a French decimal.
             data = data.Replace('.', ',');
             double res = 0;
-            if (Double.TryParse(data, out res)) {
+            if (Double.TryParse(data, NumberStyles.Float, CultureInfo.GetCultureInfo("fr-FR"), out res)) {
                 // Grams to newtons: 500 g gives 500*9.81/1000 = 4.905 N.
                 reponse.Valeur = res*9.81/1000; // la valeur donnée par le HX711 est en grammes
                 reponse.ValeurStr = reponse.Valeur.ToString("N4");
