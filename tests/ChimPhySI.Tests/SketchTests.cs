@@ -90,6 +90,23 @@ namespace ChimPhySI.Tests
         }
 
         [Fact]
+        public async Task Titrage_WithNoAnswerFromTheBoard_StopsAfterTheStepTimeout()
+        {
+            Sketch_DefautTitrage sketch = new Sketch_DefautTitrage();
+            TaskCompletionSource<bool> stop = new TaskCompletionSource<bool>();
+            Messenger.Default.Register<GenericMessage<Message>>(this, m =>
+            {
+                if (m.Content.Msg == "S")
+                    stop.TrySetResult(true);
+            }, true);
+
+            Task<bool> run = sketch.Execute(TACHE.GO);
+
+            Assert.Same(stop.Task, await Task.WhenAny(stop.Task, Task.Delay(15000)));
+            Assert.Equal(new[] { "O_FB", "S" }, commandes());
+        }
+
+        [Fact]
         public async Task Titrage_ContinueGoesOnToXMaxPlusVolumeReprise()
         {
             Sketch_DefautTitrage sketch = titrageAvecCarte();

@@ -1,6 +1,7 @@
 using GalaSoft.MvvmLight.Command;
 using Microsoft.Win32;
 using System;
+using System.Globalization;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -507,10 +508,9 @@ namespace ChimPhySI.Model
                         switch (vars[i])
                         {
                             case "TOUR":
-                                // The point is turned into a comma so that the parse works under a
-                                // comma-decimal culture. If parsing fails, nbTour is 0 and XValue
-                                // becomes 0.
-                                Double.TryParse(vars[i+1].Replace('.', ','), out double nbTour);
+                                // The point is turned into a comma, read as a French decimal.
+                                // If parsing fails, nbTour is 0 and XValue becomes 0.
+                                Double.TryParse(vars[i+1].Replace('.', ','), NumberStyles.Float, CultureInfo.GetCultureInfo("fr-FR"), out double nbTour);
                                 // Abs keeps the distance positive whatever the direction of
                                 // rotation, for example -12.5 turns gives 10 mm.
                                 XValue = Math.Abs(nbTour * DistanceParTour);

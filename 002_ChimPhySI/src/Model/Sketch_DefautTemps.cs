@@ -148,9 +148,9 @@ namespace ChimPhySI.Model
                     if (vars[2] == "TIME")
                     {
                         int time = 0;
-                        // If parsing fails, time stays 0 and a point at t = 0 is recorded.
-                        int.TryParse(vars[3], out time);
-                        Ms2UniteTemps(time);
+                        // If parsing fails, the time is left as it was.
+                        if (int.TryParse(vars[3], out time))
+                            Ms2UniteTemps(time);
                     }
                     break;
                 default:

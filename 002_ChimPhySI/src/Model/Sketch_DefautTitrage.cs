@@ -104,12 +104,13 @@ namespace ChimPhySI.Model
             {
                 tcsStepM = new TaskCompletionSource<bool>();
             }
-            // The timeout only affects the check made before sending. The await below is not tied
-            // to this token.
+            // When the timeout runs out, the wait below ends with false.
             cts = new CancellationTokenSource(milliSecondesTimeOut);
             try
             {
                 cts.Token.ThrowIfCancellationRequested();
+                TaskCompletionSource<bool> tcsStep = flagVolume ? tcsStepV : tcsStepM;
+                cts.Token.Register(() => tcsStep.TrySetResult(false));
 
                 sendMessage(command);
                 

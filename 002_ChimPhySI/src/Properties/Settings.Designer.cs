@@ -48,7 +48,7 @@ namespace ChimPhySI.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("ChimPhySI_Log.txt")]
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
         public string LogFilePath {
             get {
                 return ((string)(this["LogFilePath"]));

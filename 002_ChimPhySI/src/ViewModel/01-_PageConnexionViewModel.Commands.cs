@@ -134,11 +134,12 @@ namespace ChimPhySI.ViewModel
 
         /// <summary>
         /// Rebuilds the port list from the system; with no port, connecting stays disabled and
-        /// SelectedUSBPort keeps its previous value.
+        /// SelectedUSBPort keeps its previous value. A selected port still listed stays selected.
         /// </summary>
         private void executeCheckUSBPorts()
         {
             string[] sPorts = SerialPort.GetPortNames();
+            string selection = this.SelectedUSBPort;
             this.ListeUSBPorts.Clear();
             foreach (string s in sPorts)
             {
@@ -150,7 +151,7 @@ namespace ChimPhySI.ViewModel
             }
             else
             {
-                this.SelectedUSBPort = this.ListeUSBPorts[0];
+                this.SelectedUSBPort = this.ListeUSBPorts.Contains(selection) ? selection : this.ListeUSBPorts[0];
                 this.bootMessage(true, $"Détection port USB - sélectionner le port et cliquer sur < Connexion >.");
                 this.CanConnect = true;
                 this.BtnConnectionUSBColor = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Green); ;

@@ -1,6 +1,7 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -469,7 +470,7 @@ namespace ChimPhySI.ViewModel
                                         case "INIT":
                                             {
                                                 // on test si c'est une ligne de fin de menu
-                                                if (msgItem[3] == "END")
+                                                if (msgItem.Count() >= 4 && msgItem[3] == "END")
                                                 {
                                                     this.tcs_INFO?.TrySetResult(true);
                                                 }
@@ -569,7 +570,7 @@ namespace ChimPhySI.ViewModel
                     string det;
                     // A missing or non-numeric count gives 0, so no probe is added; a single probe
                     // gets tag "T" and several get "T#1", "T#2" and so on.
-                    int.TryParse(msg[1], out i);
+                    int.TryParse(msg.ElementAtOrDefault(1), out i);
                     for(int t=0; t < i; t++)
                     {
                         det =(i!=1) ?   "T#" + (t + 1).ToString() : "T";
@@ -588,15 +589,15 @@ namespace ChimPhySI.ViewModel
                         double d;
                         if (msg.Count() >= 4)
                         {
-                            if (double.TryParse(msg[1].Replace(".", ","), out d))
+                            if (double.TryParse(msg[1].Replace(".", ","), NumberStyles.Float, CultureInfo.GetCultureInfo("fr-FR"), out d))
                             {
                                 this.Ti = d;
                             }
-                            if (double.TryParse(msg[2].Replace(".", ","), out d))
+                            if (double.TryParse(msg[2].Replace(".", ","), NumberStyles.Float, CultureInfo.GetCultureInfo("fr-FR"), out d))
                             {
                                 this.Pi = d;
                             }
-                            if (double.TryParse(msg[3].Replace(".", ","), out d))
+                            if (double.TryParse(msg[3].Replace(".", ","), NumberStyles.Float, CultureInfo.GetCultureInfo("fr-FR"), out d))
                             {
                                 this.Hi = d;
                             }

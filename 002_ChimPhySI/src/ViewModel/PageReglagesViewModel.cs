@@ -4,6 +4,7 @@ using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
@@ -195,9 +196,9 @@ namespace ChimPhySI.ViewModel
                                             case "ITER":
                                                 // ITER lines must carry at least seven fields, as
                                                 // the value is read from element[6]. The point
-                                                // becomes a comma so the current culture parses it.
+                                                // becomes a comma, read as a French decimal.
                                                 // A failed parse leaves temp at 0, so 0 is shown.
-                                                double.TryParse(element[6].Replace('.', ','), out temp);
+                                                double.TryParse(element[6].Replace('.', ','), NumberStyles.Float, CultureInfo.GetCultureInfo("fr-FR"), out temp);
                                                 BalanceResultat = temp;
                                                 break;
                                             case "OK":
@@ -205,7 +206,7 @@ namespace ChimPhySI.ViewModel
                                             case "MOINS":
                                                 // These replies must carry at least six fields. The
                                                 // final value also unlocks step 3.
-                                                double.TryParse(element[5].Replace('.', ','), out temp);
+                                                double.TryParse(element[5].Replace('.', ','), NumberStyles.Float, CultureInfo.GetCultureInfo("fr-FR"), out temp);
                                                 BalanceResultat = temp;
                                                 CanUseStep3 = true;
                                                 this.Cursor = Cursors.Arrow;

@@ -51,11 +51,11 @@ namespace ChimPhySI.ViewModel
         /// </summary>
         public PageSauvegardeViewModel() : base(CIBLE.PageSauvegarde)
         {
-            // Falls back to a path under the user's Personal folder when no log path is stored.
+            // Falls back to ChimPhySI_Log.txt in the user's Personal folder when no log path is stored.
             LogFilePath = Properties.Settings.Default.LogFilePath;
             if(string.IsNullOrEmpty(LogFilePath))
             {
-                LogFilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), Properties.Settings.Default.LogFilePath);
+                LogFilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "ChimPhySI_Log.txt");
             }
 
             SaveToDisk = Properties.Settings.Default.SaveToDisk;
@@ -170,8 +170,11 @@ namespace ChimPhySI.ViewModel
             if (DialogOK == true)
             {
                 string filename = dlg.FileName;
-                // Overwrites an existing target. File.Copy throws if LogFilePath does not exist.
-                File.Copy(LogFilePath, filename, true);
+                // Overwrites an existing target.
+                if (File.Exists(LogFilePath))
+                    File.Copy(LogFilePath, filename, true);
+                else
+                    MessageBox.Show("Le fichier de données : " + LogFilePath + " n'existe pas !");
             }
             
         }
@@ -187,9 +190,9 @@ namespace ChimPhySI.ViewModel
                 string filename = dlg.FileName;
                 if(File.Exists(LogFilePath))
                 {
-                    // For "C:\tp\essai.py" the data goes to "C:\tp\essai_Data.txt". Replace acts
-                    // on every ".py" in the path.
-                    File.Copy(LogFilePath, filename.Replace(".py", "_Data.txt"), true);
+                    // For "C:\tp\essai.py" the data goes to "C:\tp\essai_Data.txt", beside the
+                    // script, under the name the script opens.
+                    File.Copy(LogFilePath, Path.Combine(Path.GetDirectoryName(filename), dlg.SafeFileName.Replace(".py", "_Data.txt")), true);
                     // The script opens the data file by bare name, so it must be run from the
                     // folder holding both files.
                     createPythonFile(filename, dlg.SafeFileName.Replace(".py", "_Data.txt"));
