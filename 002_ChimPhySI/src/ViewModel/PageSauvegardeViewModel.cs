@@ -188,14 +188,15 @@ namespace ChimPhySI.ViewModel
             if (DialogOK == true)
             {
                 string filename = dlg.FileName;
+                string dataFile = dlg.SafeFileName.Replace(".py", "_Data.txt");
                 if(File.Exists(LogFilePath))
                 {
                     // For "C:\tp\essai.py" the data goes to "C:\tp\essai_Data.txt", beside the
                     // script, under the name the script opens.
-                    File.Copy(LogFilePath, Path.Combine(Path.GetDirectoryName(filename), dlg.SafeFileName.Replace(".py", "_Data.txt")), true);
+                    File.Copy(LogFilePath, Path.Combine(Path.GetDirectoryName(filename), dataFile), true);
                     // The script opens the data file by bare name, so it must be run from the
                     // folder holding both files.
-                    createPythonFile(filename, dlg.SafeFileName.Replace(".py", "_Data.txt"));
+                    createPythonFile(filename, dataFile);
                 }
                 else
                 {
