@@ -103,7 +103,7 @@ namespace ChimPhySI.Model
         bool _flagCompression;
         bool _flagAfficherForce;
 
-        #region VM BasVK
+        #region Mesure par délai
         bool _flagDelaiMesure;
         public const string FlagDelaiMesurePropertyName = "FlagDelaiMesure";
         public bool FlagDelaiMesure
@@ -113,7 +113,7 @@ namespace ChimPhySI.Model
         }
         #endregion
 
-        #region VM BasVD
+        #region Mesure par distance
         bool _flagDistanceMesure;
         public const string FlagDistanceMesurePropertyName = "FlagDistanceMesure";
         public bool FlagDistanceMesure
@@ -123,7 +123,7 @@ namespace ChimPhySI.Model
         }
         #endregion
 
-        #region VM BasAC
+        #region Boutons de déplacement
         public const string BtnButeeAvantColorPropertyName = "BtnButeeAvantColor";
         public const string BtnButeeArriereColorPropertyName = "BtnButeeArriereColor";
         public const string BtnAvantColorPropertyName = "BtnAvantColor";
@@ -191,7 +191,7 @@ namespace ChimPhySI.Model
         }
         #endregion
 
-        #region VM BasAD
+        #region Paramètres du banc
         double _distanceParTour = 0.8;
         public string DistanceParTourPropertyName = "DistanceParTour";
         public double DistanceParTour
@@ -339,7 +339,7 @@ namespace ChimPhySI.Model
         {
             sendMessage("tare:pageB");
         }
-        #endregion url
+        #endregion
         #region Banc
         /// <summary>
         /// Every parameter defaults to true, so calling with no arguments re-enables all movement

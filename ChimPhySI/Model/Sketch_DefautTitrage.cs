@@ -59,12 +59,12 @@ namespace ChimPhySI.Model
         /// </summary>
         protected override async void job(TACHE tache)
         {
-            bool tcsTerminato = true;
+            bool completed = true;
             switch (tache)
             {
                 case TACHE.GO:
                     XValue = 0;
-                    tcsTerminato = await step("O_FB", false, 5000);
+                    completed = await step("O_FB", false, 5000);
                     break;
                 case TACHE.CONTINUE:
                     XMax += VolumeReprise;
@@ -72,16 +72,16 @@ namespace ChimPhySI.Model
             }
             // The loop ends when the target volume is reached or when a step fails or times out.
             // Either way the sketch is sent STOP.
-            while (XValue < XMax & tcsTerminato == true)
+            while (XValue < XMax & completed == true)
             {
                 // Turns are the increment divided by VolumeParTour, for example 1 mL at 1 mL per
                 // turn gives 1 turn. The 20 and R are passed to the board as they stand.
                 string command = "M1:TOUR:" + (VolumeIncrement / VolumeParTour).ToString() + ":" + 20 + ":R";
                 command = command.Replace(',', '.');
-                tcsTerminato = await step(command, true, 5000);
-                if (tcsTerminato)
+                completed = await step(command, true, 5000);
+                if (completed)
                 {
-                    tcsTerminato = await step("O_FB", false, 5000);
+                    completed = await step("O_FB", false, 5000);
                 }
             }
             Execute(TACHE.STOP);

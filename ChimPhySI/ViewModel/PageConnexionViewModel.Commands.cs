@@ -127,7 +127,7 @@ namespace ChimPhySI.ViewModel
             this.sendMessage("", "RESET");
             return;
         }
-        private void excecuteStop()
+        private void executeStop()
         {
             return;
         }

@@ -95,20 +95,20 @@ namespace ChimPhySI.ViewModel
         /// </summary>
         public const string BaudRatePropertyName = "BaudRate";
 
-        private string _baudRat = "115200";
+        private string _baudRate = "115200";
         public string BaudRate
         {
             get
             {
-                return this._baudRat;
+                return this._baudRate;
             }
             set
             {
-                this.Set<string>(ref this._baudRat, value, false, BaudRatePropertyName);
+                this.Set<string>(ref this._baudRate, value, false, BaudRatePropertyName);
                 // If the text is not a number, TryParse stores 0, not 115200, in the saved
                 // settings.
                 int iBaud = 115200;
-                int.TryParse(this._baudRat, out iBaud);
+                int.TryParse(this._baudRate, out iBaud);
                 ChimPhySI.Properties.Settings.Default.BaudRate = iBaud;
                 return;
             }
@@ -553,8 +553,8 @@ namespace ChimPhySI.ViewModel
         private void addCapteur(Device.Capteur dv)
         {
 
-            int numCapteu = this.Capteurs.Where(d => d.DeviceType ==dv.DeviceType).ToList<Device.Device>().Count();
-            dv.DeviceID = dv.DeviceSymbol + "_"+(numCapteu+1);
+            int nbCapteurs = this.Capteurs.Where(d => d.DeviceType ==dv.DeviceType).ToList<Device.Device>().Count();
+            dv.DeviceID = dv.DeviceSymbol + "_"+(nbCapteurs+1);
             dv.Use = dv.AutoUse;
             this.Capteurs.Add(dv);
         }
@@ -567,19 +567,19 @@ namespace ChimPhySI.ViewModel
             {
                 case "DS18B20":
                     int i;
-                    string det;
+                    string tag;
                     // A missing or non-numeric count gives 0, so no probe is added; a single probe
                     // gets tag "T" and several get "T#1", "T#2" and so on.
                     int.TryParse(msg.ElementAtOrDefault(1), out i);
                     for(int t=0; t < i; t++)
                     {
-                        det =(i!=1) ?   "T#" + (t + 1).ToString() : "T";
+                        tag =(i!=1) ?   "T#" + (t + 1).ToString() : "T";
 
-                        Device.DS18B20 dVs18B20 = new Device.DS18B20()
+                        Device.DS18B20 deviceDS18B20 = new Device.DS18B20()
                         {
-                            Tag = det
+                            Tag = tag
                         };
-                        this.addCapteur(dVs18B20);
+                        this.addCapteur(deviceDS18B20);
                     }
                     break;
                 // Carries the values measured at start-up (temperature, pressure, humidity) and

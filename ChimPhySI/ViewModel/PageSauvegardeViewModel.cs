@@ -120,12 +120,12 @@ namespace ChimPhySI.ViewModel
             }
         }
 
-        private RelayCommand executeMofifierLogFilePathImpl;
+        private RelayCommand executeModifierLogFilePathImpl;
         private RelayCommand executeSauvegarderLogFileImpl;
         private RelayCommand executeCreerPythonFileImpl;
-        public ICommand MofifierLogFilePath
+        public ICommand ModifierLogFilePath
         {
-            get { return executeMofifierLogFilePathImpl; }
+            get { return executeModifierLogFilePathImpl; }
         }
         public ICommand SauvegarderLogFile
         {
@@ -137,7 +137,7 @@ namespace ChimPhySI.ViewModel
         }
         protected override void initCommands()
         {
-            executeMofifierLogFilePathImpl = new RelayCommand(executeMofifierLogFilePath);
+            executeModifierLogFilePathImpl = new RelayCommand(executeModifierLogFilePath);
             executeSauvegarderLogFileImpl = new RelayCommand(executeSauvegarderLogFile);
             executeCreerPythonFileImpl = new RelayCommand(executeCreerPythonFile);
         }
@@ -148,7 +148,7 @@ namespace ChimPhySI.ViewModel
         /// <summary>
         /// Demande à modifier le fichier de log
         /// </summary>
-        private void executeMofifierLogFilePath()
+        private void executeModifierLogFilePath()
         {
             Microsoft.Win32.OpenFileDialog dlg = new Microsoft.Win32.OpenFileDialog();
             dlg.Multiselect = false;
