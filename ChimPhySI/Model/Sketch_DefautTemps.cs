@@ -97,7 +97,7 @@ namespace ChimPhySI.Model
         /// </summary>
         public double Ms2UniteTemps(long ms)
         {
-            double res = (double)ms;
+            double res = ms;
             switch (UniteTemps)
             {
                 

@@ -72,7 +72,7 @@ namespace ChimPhySI.Model
             }
             // The loop ends when the target volume is reached or when a step fails or times out.
             // Either way the sketch is sent STOP.
-            while (XValue < XMax & completed == true)
+            while (XValue < XMax & completed)
             {
                 // Turns are the increment divided by VolumeParTour, for example 1 mL at 1 mL per
                 // turn gives 1 turn. The 20 and R are passed to the board as they stand.

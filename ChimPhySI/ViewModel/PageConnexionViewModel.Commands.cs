@@ -119,17 +119,13 @@ namespace ChimPhySI.ViewModel
             }
             if (AutoBoot)
                 executeCheckUSBPorts();
-
-            return;
         }
         private void executeSoftReset()
         {
             this.sendMessage("", "RESET");
-            return;
         }
         private void executeStop()
         {
-            return;
         }
 
         /// <summary>
@@ -154,7 +150,7 @@ namespace ChimPhySI.ViewModel
                 this.SelectedUSBPort = this.ListeUSBPorts.Contains(selection) ? selection : this.ListeUSBPorts[0];
                 this.bootMessage(true, $"Détection port USB - sélectionner le port et cliquer sur < Connexion >.");
                 this.CanConnect = true;
-                this.BtnConnectionUSBColor = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Green); ;
+                this.BtnConnectionUSBColor = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Green);
             }
         }
         private async void executeConnecterCarte()
@@ -200,8 +196,7 @@ namespace ChimPhySI.ViewModel
             }
             else
             {
-                if (!b)
-                    this.bootMessage(false, "Erreur, cliquer sur <Reset> ci-dessus puis quelques secondes plus tard sur <Récupérer info...>");
+                this.bootMessage(false, "Erreur, cliquer sur <Reset> ci-dessus puis quelques secondes plus tard sur <Récupérer info...>");
             }
         }
         /// <summary>

@@ -39,7 +39,6 @@ namespace ChimPhySI.ViewModel
 
                 }
             }
-            return;
         }
         protected override void traiteCommandeFromDevice(Device.MessageCommandeFromDevice msg)
         {
@@ -47,8 +46,6 @@ namespace ChimPhySI.ViewModel
             // Replies to a command coming from a device are sent to the acquisition page.
             this.cibleFeedBack = Device.CIBLE.PageAcquisition;
             Carte.Send(msg.Commande);
-            return;
-
         }
 
     }

@@ -23,7 +23,6 @@ namespace ChimPhySI.ViewModel
             this.BaudRate = ChimPhySI.Properties.Settings.Default.BaudRate.ToString();
 
             this._autoBoot = false;
-            return;
         }
 
         public override void OnLoaded()
@@ -110,7 +109,6 @@ namespace ChimPhySI.ViewModel
                 int iBaud = 115200;
                 int.TryParse(this._baudRate, out iBaud);
                 ChimPhySI.Properties.Settings.Default.BaudRate = iBaud;
-                return;
             }
         }
         public const string BaudsRatePropertyName = "BaudsRate";
@@ -140,7 +138,6 @@ namespace ChimPhySI.ViewModel
             set
             {
                 this.Set<ArduinoCarte>(ref this._carte, value, false, CartePropertyName);
-                return;
             }
         }
         public const string AutoBootPropertyName = "AutoBoot";
@@ -156,7 +153,6 @@ namespace ChimPhySI.ViewModel
             {
                 this.Set<bool>(ref this._autoBoot, value, false, AutoBootPropertyName);
                 ChimPhySI.Properties.Settings.Default.AutoBoot = this.AutoBoot;
-                return;
             }
         }
         public const string ListeUSBPortsPropertyName = "ListeUSBPorts";
@@ -171,7 +167,6 @@ namespace ChimPhySI.ViewModel
             set
             {
                 this.Set<string>(ref this._bootMessage, value, false, "BootMessage");
-                return;
             }
         }
         public string BootMessagePropertyName = "BootMessage";
@@ -186,7 +181,6 @@ namespace ChimPhySI.ViewModel
             set
             {
                 this.Set<System.Collections.ObjectModel.ObservableCollection<string>>(ref this._listeUSBPorts, value, false, ListeUSBPortsPropertyName);
-                return;
             }
         }
         public const string SelectedUSBPortPropertyName = "SelectedUSBPort";
@@ -201,7 +195,6 @@ namespace ChimPhySI.ViewModel
             set
             {
                 this.Set<string>(ref this._selectedUSBPort, value, false, SelectedUSBPortPropertyName);
-                return;
             }
         }
         public const string BtnConnectionStringPropertyName = "BtnConnectionString";
@@ -216,7 +209,6 @@ namespace ChimPhySI.ViewModel
             set
             {
                 this.Set<string>(ref this._btnConnectionString, value, false, BtnConnectionStringPropertyName);
-                return;
             }
         }
         public const string BtnConnectionColorPropertyName = "BtnConnectionColor";
@@ -231,7 +223,6 @@ namespace ChimPhySI.ViewModel
             set
             {
                 this.Set<System.Windows.Media.SolidColorBrush>(ref this._btnConnectionColor, value, false, BtnConnectionColorPropertyName);
-                return;
             }
         }
         public const string BtnConnectionCarteStringPropertyName = "BtnConnectionCarteString";
@@ -246,7 +237,6 @@ namespace ChimPhySI.ViewModel
             set
             {
                 this.Set<string>(ref this._btnConnectionCarteString, value, false, BtnConnectionCarteStringPropertyName);
-                return;
             }
         }
         public const string BtnConnectionCarteColorPropertyName = "BtnConnectionCarteColor";
@@ -261,7 +251,6 @@ namespace ChimPhySI.ViewModel
             set
             {
                 this.Set<System.Windows.Media.SolidColorBrush>(ref this._btnConnectionCarteColor, value, false, BtnConnectionCarteColorPropertyName);
-                return;
             }
         }
         public const string BtnConnectionUSBColorPropertyName = "BtnConnectionUSBColor";
@@ -276,7 +265,6 @@ namespace ChimPhySI.ViewModel
             set
             {
                 this.Set<System.Windows.Media.SolidColorBrush>(ref this._btnConnectionUSBColor, value, false, BtnConnectionUSBColorPropertyName);
-                return;
             }
         }
         public const string BtnInfoCarteColorPropertyName = "BtnInfoCarteColor";
@@ -291,7 +279,6 @@ namespace ChimPhySI.ViewModel
             set
             {
                 this.Set<System.Windows.Media.SolidColorBrush>(ref this._btnInfoCarteColor, value, false, BtnInfoCarteColorPropertyName);
-                return;
             }
         }
         public const string ColorMessagePropertyName = "ColorMessage";
@@ -306,7 +293,6 @@ namespace ChimPhySI.ViewModel
             set
             {
                 this.Set<System.Windows.Media.SolidColorBrush>(ref this._colorMessage, value, false, ColorMessagePropertyName);
-                return;
             }
         }
         public const string ConnectedPropertyName = "Connected";
@@ -326,7 +312,6 @@ namespace ChimPhySI.ViewModel
                 this.BtnConnectionColor = new System.Windows.Media.SolidColorBrush(this._connected ? System.Windows.Media.Colors.Green :System.Windows.Media.Colors.Red);
                 
                 this.BtnConnectionCarteColor = new System.Windows.Media.SolidColorBrush(this._connected ? System.Windows.Media.Colors.Green : System.Windows.Media.Colors.Red);
-                return;
             }
         }
         public const string CanConnectPropertyName = "CanConnect";
@@ -341,7 +326,6 @@ namespace ChimPhySI.ViewModel
             set
             {
                 this.Set<bool>(ref this._canConnect, value, false, CanConnectPropertyName);
-                return;
             }
         }
 
@@ -357,7 +341,6 @@ namespace ChimPhySI.ViewModel
             set
             {
                 this.Set<double>(ref this._Ti, value, false, "Ti");
-                return;
             }
         }
         public string PiPropertyName = "Pi";
@@ -372,7 +355,6 @@ namespace ChimPhySI.ViewModel
             set
             {
                 this.Set<double>(ref this._Pi, value, false, "Pi");
-                return;
             }
         }
         public string HiPropertyName = "Hi";
@@ -387,7 +369,6 @@ namespace ChimPhySI.ViewModel
             set
             {
                 this.Set<double>(ref this._Hi, value, false, "Hi");
-                return;
             }
         }
         #endregion
@@ -538,13 +519,6 @@ namespace ChimPhySI.ViewModel
             {
                 returnValue = false;
             }
-            finally
-            {
-                if (t != null)
-                {
-                    t = null;
-                }
-            }
             return returnValue;
         }
         /// <summary>
@@ -553,7 +527,7 @@ namespace ChimPhySI.ViewModel
         private void addCapteur(Device.Capteur dv)
         {
 
-            int nbCapteurs = this.Capteurs.Where(d => d.DeviceType ==dv.DeviceType).ToList<Device.Device>().Count();
+            int nbCapteurs = this.Capteurs.Where(d => d.DeviceType ==dv.DeviceType).Count();
             dv.DeviceID = dv.DeviceSymbol + "_"+(nbCapteurs+1);
             dv.Use = dv.AutoUse;
             this.Capteurs.Add(dv);
